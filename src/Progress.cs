@@ -27,6 +27,10 @@ public class Progress : MonoBehaviour
         }
     }
     public int Count;
+    void Start()
+    {
+        Init();
+    }
     public void Init()
     {
         Ready.callbacks.AddListener(() => { MoveLive(); });
@@ -54,6 +58,7 @@ public class Progress : MonoBehaviour
                 // The first empty bar in a run offers Pause, for the video. After that it is
                 // GameOver.
                 GamePlayManager.Instance.panelManager.ChangeState(Ready.showVideo ? Panel.Pause : Panel.GameOver);
+                Ready.showVideo = false;
             }
             Count = 0;
         }
