@@ -22,8 +22,8 @@ public static class GameScene
         root.SetActive(false);
         Application.identifier = "com.company.game";
 
-        var manager = Add<GameManager>("GameManager", root);
-        var sound = Add<SoundManager>("SoundManager", root);
+        var manager = Add<GameManager>("GameManager", root.transform);
+        var sound = Add<SoundManager>("SoundManager", root.transform);
         sound.audioBG = sound.gameObject.AddComponent<AudioSource>();
         sound.audioGamePlay = sound.gameObject.AddComponent<AudioSource>();
         sound.audioPlayer = sound.gameObject.AddComponent<AudioSource>();
@@ -32,7 +32,7 @@ public static class GameScene
         sound.clipsPlayer = Assets<AudioClip>("move", 1);
 
         // Home: four buttons that the sequence scales, and the menu tile's path.
-        var home = Add<HomeManager>("Home", root);
+        var home = Add<HomeManager>("Home", root.transform);
         home.spriteSounds = Assets<Sprite>("sound", 2);
         home.trnBtn = new[]
         {
@@ -48,7 +48,7 @@ public static class GameScene
         menu.curve = Curve(0, WayPointManager.min, 1, WayPointManager.max);
 
         // GamePlay: the path and its rows in world units.
-        var play = Add<GamePlayManager>("GamePlay", root);
+        var play = Add<GamePlayManager>("GamePlay", root.transform);
         play.gameObject.SetActive(false);
         manager.trnScene = new[] { home.transform, play.transform };
         play.dataGame = new DataGame();
@@ -77,7 +77,7 @@ public static class GameScene
         }).ToArray();
         play.turn = way.lsTurn[0];
         play.effManager = Add<EffectManager>("Effects", play);
-        play.effManager.goEff = Sprite("Effect", root, 0, 0, "burst").gameObject;
+        play.effManager.goEff = Sprite("Effect", root.transform, 0, 0, "burst").gameObject;
         play.effManager.goEff.SetActive(false);
         play.trnHd = Sprite("Hd", play, 0, 4.5f, "hd");
         Add<Test>("Test", play);
@@ -137,9 +137,7 @@ public static class GameScene
         return root;
     }
 
-    static Transform Node(string name, Component parent, float x, float y) => Node(name, parent.gameObject, x, y);
-
-    static Transform Node(string name, GameObject parent, float x, float y)
+    static Transform Node(string name, Component parent, float x, float y)
     {
         var node = new GameObject(name).transform;
         node.SetParent(parent.transform, false);
@@ -147,12 +145,9 @@ public static class GameScene
         return node;
     }
 
-    static T Add<T>(string name, Component parent) where T : Component, new() => Add<T>(name, parent.gameObject);
-    static T Add<T>(string name, GameObject parent) where T : Component, new() => Node(name, parent, 0, 0).gameObject.AddComponent<T>();
+    static T Add<T>(string name, Component parent) where T : Component, new() => Node(name, parent, 0, 0).gameObject.AddComponent<T>();
 
-    static Transform Sprite(string name, Component parent, float x, float y, string sprite) => Sprite(name, parent.gameObject, x, y, sprite);
-
-    static Transform Sprite(string name, GameObject parent, float x, float y, string sprite)
+    static Transform Sprite(string name, Component parent, float x, float y, string sprite)
     {
         var node = Node(name, parent, x, y);
         node.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite { name = sprite };

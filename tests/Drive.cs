@@ -35,6 +35,8 @@ static class Drive
 
     public static Func<Turn, int> Tile(string name) => row => Array.FindIndex(row.child, tile => tile.name == name && tile.gameObject.activeSelf) - 1;
 
+    public static Func<Turn, int> TileOrGap(string name) => row => Tile(name)(row) is int lane && lane >= -1 ? lane : Gap(row);
+
     /// <summary>Runs frames until done, at most for the given seconds; with a lane, clicks Left and
     /// Right to put the ship in that lane of the next row coming down.</summary>
     public static bool Until(Func<bool> done, float seconds, Func<Turn, int> lane = null)

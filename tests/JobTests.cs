@@ -126,7 +126,7 @@ public class JobTests
     {
         Play();
         Game.Count = 49;
-        Assert.True(Until(() => Game.player.effStar.activeSelf, 10, row => Tile("star")(row) >= -1 ? Tile("star")(row) : Gap(row)));
+        Assert.True(Until(() => Game.player.effStar.activeSelf, 10, TileOrGap("star")));
         Assert.True(Game.wayPoint.lsTurn.Where(t => t.gameObject.activeSelf).SelectMany(t => t.child).All(c => c.name == "star1"));
         int score = Game.Score;
         Assert.True(Until(() => Game.Score >= score + 250, 3, Tile("star1")));
@@ -140,7 +140,7 @@ public class JobTests
     {
         Play();
         Game.Count = 61;
-        Assert.True(Until(() => Game.effManager.transform.childCount > 0, 10, row => Tile("bomb")(row) >= -1 ? Tile("bomb")(row) : Gap(row)));
+        Assert.True(Until(() => Game.effManager.transform.childCount > 0, 10, TileOrGap("bomb")));
         Assert.True(GameManager.Instance.isUpSpeed);
         Assert.DoesNotContain(Game.wayPoint.lsTurn.Where(t => t.gameObject.activeSelf).SelectMany(t => t.child), c => c.gameObject.activeSelf);
         Assert.True(Game.effManager.transform.childCount > 1);
