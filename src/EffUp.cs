@@ -14,7 +14,7 @@ public class EffUp : MonoBehaviour
     public void ShowLevelUp()
     {
         dorteDex.SoundManager.Instance.PlaySoundGamePlay(7);
-        imgLevelUp.DOKill(true);
+        imgLevelUp.transform.DOKill(true);
         imgLevelUp.gameObject.SetActive(true);
         imgLevelUp.transform.localScale = Vector3.zero;
         imgLevelUp.transform.DOScale(1, 0.6f).SetEase(curve).OnComplete(() =>
@@ -32,7 +32,7 @@ public class EffUp : MonoBehaviour
         GameManager.Instance.UpSpeedFever(GamePlayManager.Instance.GetSpeedFever());
         GamePlayManager.Instance.player.ShowEffFever();
         dorteDex.SoundManager.Instance.PlaySoundGamePlay(id + 3);
-        imgFever.DOKill(true);
+        imgFever.transform.DOKill(true);
         imgFever.gameObject.SetActive(true);
         imgFever.transform.localScale = Vector3.zero;
         imgFever.transform.DOScale(1, 1f).SetEase(curve).OnComplete(() =>
@@ -47,8 +47,8 @@ public class EffUp : MonoBehaviour
     /// </summary>
     public void Hide()
     {
-        imgFever.DOKill(false);
-        imgLevelUp.DOKill(false);
+        imgFever.transform.DOKill(false);
+        imgLevelUp.transform.DOKill(false);
         imgFever.gameObject.SetActive(false);
         imgLevelUp.gameObject.SetActive(false);
     }

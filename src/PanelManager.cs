@@ -172,20 +172,15 @@ public class PanelManager : MonoBehaviour
 
     private void CompleteMethodVideo(bool completed)
     {
-        // The reward only applies when Advertisements.debug is true. Otherwise the ad result is
-        // ignored.
-        if (Advertisements.Instance.debug)
+        if (completed)
         {
-            if (completed)
-            {
-                MoreLive();
-            }
-            else
-            {
-                // A skipped video fires Ready's callbacks, which hide the ready screen and restart
-                // the drain.
-                Ready.callbacks.Invoke();
-            }
+            MoreLive();
+        }
+        else
+        {
+            // A skipped video fires Ready's callbacks, which hide the ready screen and restart
+            // the drain.
+            Ready.callbacks.Invoke();
         }
     }
     public void MoreLive()

@@ -92,6 +92,7 @@ public class Turn : MonoBehaviour
 			{
 				child[i].GetComponent<SpriteRenderer>().sprite = wayPoint.arrSpriteTileStar[Random.Range(0, wayPoint.arrSpriteTileStar.Length)];
 				child[i].name = "star1";
+				child[i].gameObject.SetActive(true);
 			}
 			else
 			{
@@ -181,6 +182,7 @@ public class Turn : MonoBehaviour
 				id = -1;
 				transform.localPosition = wayPoint.points[0].localPosition;
 				Hide();
+				return;
 			}
 		}
 

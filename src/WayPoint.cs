@@ -11,6 +11,7 @@ public class WayPoint : MonoBehaviour
 	public AnimationCurve curveSpeed;
 
 	internal bool isStar;
+	private int idStar;
 
 	public Turn[] lsTurn;
 
@@ -46,10 +47,11 @@ public class WayPoint : MonoBehaviour
 	public void EnableStar()
 	{
 		isStar = true;
-		// Star mode lasts three seconds.
+		int id = ++idStar;
+		// Star mode lasts three seconds from the latest star.
 		GameManager.Instance.RunCoroutine(() =>
 		{
-			isStar = false;
+			if (id == idStar) isStar = false;
 		}, 3);
 	}
 

@@ -110,7 +110,7 @@ public class JobTests
         Play();
         Assert.True(Until(() => Game.Combo > 0, 10, Gap));
         int percent = Bar.percent;
-        Assert.True(Until(() => Game.player.fail.activeSelf, 10));
+        Assert.True(Until(() => Game.player.fail.activeSelf, 10, Tile("stone")));
         Assert.Equal(0, Game.wayPoint.Speed);
         Assert.Equal(0, Game.Combo);
         Assert.True(Game.player.effFail.activeSelf);
@@ -131,6 +131,7 @@ public class JobTests
         int score = Game.Score;
         Assert.True(Until(() => Game.Score >= score + 250, 3, Tile("star1")));
         Assert.True(Game.player.effStar.activeSelf);
+        Assert.Contains(Game.wayPoint.lsTurn, t => t.gameObject.activeSelf && t.child.All(c => c.gameObject.activeSelf));
         Host.Wait(3);
         Assert.Contains(Game.wayPoint.lsTurn.SelectMany(t => t.child), c => c.name == "stone" && c.gameObject.activeInHierarchy);
     }
@@ -234,8 +235,10 @@ public class JobTests
         Play();
         Assert.True(Until(() => Bar.percent < 30, 20));
         Host.Command("click Pause");
+        Advertisements.Instance.debug = false;
         Host.Command("click MoreLife");
         Host.Wait(0.3f);
+        Advertisements.Instance.debug = true;
         Assert.Equal(Panel.None, Game.panelManager.panel);
         Assert.InRange(Bar.percent, 49, 50);
         Assert.Contains(Game.wayPoint.lsTurn, t => t.isMove);

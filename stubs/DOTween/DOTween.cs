@@ -15,6 +15,7 @@ namespace DG.Tweening
     public class Tween
     {
         internal GameObject target;
+        internal Component component;
         internal bool killed;
         internal Func<Vector3> getter;
         internal Action<Vector3> setter;
@@ -124,7 +125,7 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         static Tween To(Component target, Func<Vector3> getter, Action<Vector3> setter, Vector3 to, float duration) =>
-            new Tween(target.gameObject, duration) { getter = getter, setter = setter, to = to };
+            new Tween(target.gameObject, duration) { component = target, getter = getter, setter = setter, to = to };
 
         public static Tween DOScale(this Transform target, float endValue, float duration) =>
             To(target, () => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
@@ -143,10 +144,10 @@ namespace DG.Tweening
             To(target, () => new Vector3(target.sizeDelta.x, target.sizeDelta.y), v => target.sizeDelta = new Vector2(v.x, v.y),
                 new Vector3(endValue.x, endValue.y), duration);
 
-        /// <summary>Kills the tweens of the component's object, first completing them when asked.</summary>
+        /// <summary>Kills the tweens made on that component, first completing them when asked.</summary>
         public static int DOKill(this Component target, bool complete = false)
         {
-            var killed = TweenRunner.tweens.FindAll(t => t.target == target.gameObject && !t.killed);
+            var killed = TweenRunner.tweens.FindAll(t => t.component == target && !t.killed);
             foreach (var tween in killed)
             {
                 tween.killed = true;
