@@ -14,8 +14,7 @@ namespace DG.Tweening
 
     public class Tween
     {
-        internal GameObject target;
-        internal Component component;
+        internal Component target;
         internal bool killed;
         internal Func<Vector3> getter;
         internal Action<Vector3> setter;
@@ -28,7 +27,7 @@ namespace DG.Tweening
         AnimationCurve curve;
         TweenCallback onComplete, onUpdate;
 
-        internal Tween(GameObject target, float duration)
+        internal Tween(Component target, float duration)
         {
             this.target = target;
             this.duration = duration;
@@ -125,7 +124,7 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         static Tween To(Component target, Func<Vector3> getter, Action<Vector3> setter, Vector3 to, float duration) =>
-            new Tween(target.gameObject, duration) { component = target, getter = getter, setter = setter, to = to };
+            new Tween(target, duration) { getter = getter, setter = setter, to = to };
 
         public static Tween DOScale(this Transform target, float endValue, float duration) =>
             To(target, () => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
@@ -147,7 +146,7 @@ namespace DG.Tweening
         /// <summary>Kills the tweens made on that component, first completing them when asked.</summary>
         public static int DOKill(this Component target, bool complete = false)
         {
-            var killed = TweenRunner.tweens.FindAll(t => t.component == target && !t.killed);
+            var killed = TweenRunner.tweens.FindAll(t => t.target == target && !t.killed);
             foreach (var tween in killed)
             {
                 tween.killed = true;
@@ -174,7 +173,7 @@ namespace DG.Tweening
         {
             foreach (var tween in tweens.ToArray())
             {
-                if (tween.killed || (tween.target != null && !tween.target.Alive) || tween.Run(Time.deltaTime) >= 0)
+                if (tween.killed || (tween.target != null && !tween.target.gameObject.Alive) || tween.Run(Time.deltaTime) >= 0)
                 {
                     tween.killed = true;
                     tweens.Remove(tween);
