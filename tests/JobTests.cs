@@ -235,10 +235,8 @@ public class JobTests
         Play();
         Assert.True(Until(() => Bar.percent < 30, 20));
         Host.Command("click Pause");
-        Advertisements.Instance.debug = false;
         Host.Command("click MoreLife");
         Host.Wait(0.3f);
-        Advertisements.Instance.debug = true;
         Assert.Equal(Panel.None, Game.panelManager.panel);
         Assert.InRange(Bar.percent, 49, 50);
         Assert.Contains(Game.wayPoint.lsTurn, t => t.isMove);
