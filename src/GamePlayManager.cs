@@ -103,7 +103,7 @@ public class GamePlayManager : MonoBehaviour
     {
         if (Advertisements.Instance.IsInterstitialAvailable())
         {
-            Advertisements.Instance.ShowInterstitial(Pause2);
+            Advertisements.Instance.ShowInterstitial(ShowPause);
         }
         else
         {
@@ -111,7 +111,7 @@ public class GamePlayManager : MonoBehaviour
         }
     }
 
-    void Pause2()
+    void ShowPause()
     {
         panelManager.ChangeState(Panel.Pause);
     }
