@@ -22,17 +22,7 @@ public class HomeManager : MonoBehaviour
 	/// </summary>
 	public void ChangeSound()
 	{
-		int _value = 0;
-		if (PlayerPrefs.GetInt("sound") == 0)
-		{
-			_value = 1;
-
-		}
-		else
-		{
-			_value = 0;
-		}
-		AudioListener.volume = _value;
+		AudioListener.volume = PlayerPrefs.GetInt("sound") == 0 ? 1 : 0;
 		imgSound.sprite = spriteSounds[PlayerPrefs.GetInt("sound")];
 	}
 

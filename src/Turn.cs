@@ -40,8 +40,7 @@ public class Turn : MonoBehaviour
 			{
 				return;
 			}
-			int par = (int)a;
-			switch (par)
+			switch ((int)a)
 			{
 				case 0:
 					for (int i = 0; i < child.Length; i++)
@@ -123,7 +122,6 @@ public class Turn : MonoBehaviour
 		}
 
 		transform.localPosition = wayPoint.points[0].localPosition;
-		_rand = 0;
 		deltaSpeed = wayPoint.Speed;
 		isMove = false;
 		// Always zero here, because the row was just placed on points[0].

@@ -32,15 +32,10 @@ public class WayPointManager : MonoBehaviour
 
 	public void UpdateWayPoints()
 	{
-		// dist, v and pos are computed but not used; only lsPos is applied, and it needs at least
-		// as many entries as points.
-		var dist = Vector3.Distance(points[points.Length - 1].position, points[0].position);
-		var v = points[points.Length - 1].localPosition - points[0].localPosition;
-		var pos = points[0].GetChild(0).localPosition;
+		// lsPos needs at least as many entries as points.
 		for (int i = 0; i < points.Length; i++)
 		{
-			var point = points[i];
-			point.localPosition = lsPos[i];
+			points[i].localPosition = lsPos[i];
 		}
 	}
 
@@ -74,7 +69,7 @@ public class WayPointManager : MonoBehaviour
 		if (id >= wayPoint0.Length)
 		{
 			id = 0;
-			trnTile.transform.localPosition = wayPoint0[0].localPosition;
+			trnTile.localPosition = wayPoint0[0].localPosition;
 		}
 		trnTile.localPosition = Vector3.MoveTowards(trnTile.localPosition, wayPoint0[id].localPosition, Time.deltaTime * speed);
 		// Fraction of the path covered, from 0 at the first point to 1 at the last, fed to the
