@@ -175,7 +175,7 @@ public class GamePlayManager : MonoBehaviour
         }
         else
         {
-            fever.gameObject.SetActive(false);
+            fever.SetActive(false);
         }
 
         if (value > 0)
@@ -232,7 +232,7 @@ public class GamePlayManager : MonoBehaviour
             dorteDex.SoundManager.Instance.PlaySoundPlayer(0);
             way += param;
         }
-        SpaceShip.transform.DORotate(new Vector3(0, 0, angle * way), 0.2f);
+        SpaceShip.DORotate(new Vector3(0, 0, angle * way), 0.2f);
         SpaceShip.DOLocalMove(new Vector3(way * distance, SpaceShip.localPosition.y, 0), 0.2f);
         // SetPosHD runs on every tween update, so trnHd follows the tilting waypoint.
         wayPoint.transform.DORotate(new Vector3(0, 0, 5 * way), 0.2f).OnUpdate(SetPosHD);

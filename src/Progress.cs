@@ -44,7 +44,7 @@ public class Progress : MonoBehaviour
             return;
         // For example, percent 45 with value -40 gives 5. Reaching 0 or below ends the run, but
         // only while no panel is open.
-        percent = isOverride == true ? value : percent + value;
+        percent = isOverride ? value : percent + value;
         if (percent <= 0)
         {
             percent = 0;

@@ -30,7 +30,6 @@ namespace UnityEngine
         internal bool destroyed;
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
