@@ -13,7 +13,7 @@ public class JobTests
     static string Animation => Game.skeAni.AnimationState.GetCurrent(0).animation.Name;
 
     [Fact]
-    public void Job01_LaunchShowsHomeWithItsMusicAndMovingMenu()
+    public void LaunchShowsHomeWithItsMusicAndMovingMenu()
     {
         Launch();
         Assert.True(Shown("Play") && !Shown("Pause"));
@@ -26,7 +26,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_SoundButtonFlipsTheSettingVolumeAndIcon()
+    public void SoundButtonFlipsTheSettingVolumeAndIcon()
     {
         Launch();
         int before = PlayerPrefs.GetInt("sound");
@@ -38,7 +38,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_MoreAndRateOpenTheStorePage()
+    public void MoreAndRateOpenTheStorePage()
     {
         Launch();
         var printed = new StringWriter();
@@ -51,7 +51,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_PlayRunsTheReadySequenceThenPlay()
+    public void PlayRunsTheReadySequenceThenPlay()
     {
         Launch();
         Host.Command("click Play");
@@ -70,7 +70,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_LanesMoveTheShipAndTiltThePath()
+    public void LanesMoveTheShipAndTiltThePath()
     {
         Play();
         Host.Command("click Left");
@@ -89,7 +89,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_RowsCountSpawnScoreAndRecycle()
+    public void RowsCountSpawnScoreAndRecycle()
     {
         Play();
         int percent = Bar.percent;
@@ -105,7 +105,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_HittingAStoneFailsThenRecovers()
+    public void HittingAStoneFailsThenRecovers()
     {
         Play();
         Assert.True(Until(() => Game.Combo > 0, 10, Gap));
@@ -122,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_StarTurnsTilesToStarsAndStar1Scores()
+    public void StarTurnsTilesToStarsAndStar1Scores()
     {
         Play();
         Game.Count = 49;
@@ -137,7 +137,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_BombBurstsEveryVisibleTile()
+    public void BombBurstsEveryVisibleTile()
     {
         Play();
         Game.Count = 61;
@@ -150,7 +150,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_FeverAtTheFirstComboTier()
+    public void FeverAtTheFirstComboTier()
     {
         Play();
         Assert.True(Until(() => Game.Combo == Game.dataGame.combos[0], 20, Gap));
@@ -162,7 +162,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_FullBarLevelsUp()
+    public void FullBarLevelsUp()
     {
         Play();
         Assert.True(Until(() => Bar.Level == 2, 20, Gap));
@@ -173,7 +173,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_EmptyBarOffersTheVideoOnceThenGameOverAndResult()
+    public void EmptyBarOffersTheVideoOnceThenGameOverAndResult()
     {
         Play();
         Assert.True(Until(() => Bar.percent == 0, 20));
@@ -187,7 +187,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_PauseAndResume()
+    public void PauseAndResume()
     {
         Play();
         Host.Command("click Pause");
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_HomeFromAPanel()
+    public void HomeFromAPanel()
     {
         Play();
         Host.Command("click Pause");
@@ -214,7 +214,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_ReplayResetsTheRun()
+    public void ReplayResetsTheRun()
     {
         Play();
         Assert.True(Until(() => Game.Combo > 1, 10, Gap));
@@ -230,7 +230,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_MoreLifeWatchesTheVideoAndGoesOn()
+    public void MoreLifeWatchesTheVideoAndGoesOn()
     {
         Play();
         Assert.True(Until(() => Bar.percent < 30, 20));
@@ -243,7 +243,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_OkieWritesTheScoreAndClosesThePanel()
+    public void OkieWritesTheScoreAndClosesThePanel()
     {
         Play();
         Assert.True(Until(() => Game.Score > 0, 10, Gap));
@@ -256,7 +256,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_DebugKeys()
+    public void DebugKeys()
     {
         Play();
         Host.Wait(1);
@@ -272,7 +272,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_NhunRepeatsThroughItsCallback()
+    public void NhunRepeatsThroughItsCallback()
     {
         Play();
         var entry = Game.skeAni.AnimationState.GetCurrent(0);
