@@ -1,4 +1,4 @@
-// Stand-ins for the ad services (Advertisements, AdsManager): no network, as in a normal (non-debug) build.
+// Stand-ins for the ad services (Advertisements, AdsManager): no network.
 // Every ad is available; each is printed as shown and closed at once, a video as watched to the end.
 using System;
 using UnityEngine.Events;
@@ -6,7 +6,6 @@ using UnityEngine.Events;
 public class Advertisements
 {
     public static Advertisements Instance { get; } = new Advertisements();
-    public bool debug;
 
     public bool IsInterstitialAvailable() => true;
     public bool IsRewardVideoAvailable() => true;
